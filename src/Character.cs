@@ -14,7 +14,7 @@ public class Character : MonoBehaviour {
 	public int middle=1;
 
 	void Start () {
-		prefs=ES2.LoadArray<int>("KarmateDungeon");
+		prefs=ES2.LoadArray<int>("ZenbezoDungeon");
 		// Slot 4 holds the chosen hero number, and zero means none has been chosen yet.
 		if(prefs[4]==0){
 			NGUITools.SetActive(labels[5].gameObject, false);
@@ -72,10 +72,10 @@ public class Character : MonoBehaviour {
 		
 		// Every pick starts a fresh save from defaults. Slots 4–8 then hold hero number, health,
 		// attack, defense and speed.
-		ES2.Delete("KarmateDungeon");
+		ES2.Delete("ZenbezoDungeon");
 		int[] pref0={0,1,0,1,0,0,0,0,0,1,1,1,1,1,1,1};
-		ES2.Save<int>(pref0, "KarmateDungeon");
-		prefs=ES2.LoadArray<int>("KarmateDungeon");			
+		ES2.Save<int>(pref0, "ZenbezoDungeon");
+		prefs=ES2.LoadArray<int>("ZenbezoDungeon");			
 		prefs[4]=middle;
 		
 		switch(middle){
@@ -101,7 +101,7 @@ public class Character : MonoBehaviour {
 		}
 		
 		
-		ES2.Save<int>(prefs, "KarmateDungeon");	
+		ES2.Save<int>(prefs, "ZenbezoDungeon");	
 		Application.LoadLevel("3Shop");
 
 	}

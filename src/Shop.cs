@@ -23,7 +23,7 @@ public class Shop : MonoBehaviour {
 		// Time.timeScale carries over between scenes, so it is reset in case an earlier scene
 		// changed it.
 		Time.timeScale = 1;
-		prefs = ES2.LoadArray<int>("KarmateDungeon");
+		prefs = ES2.LoadArray<int>("ZenbezoDungeon");
 		labels[7].text = prefs[0].ToString();
 	}
 	
@@ -186,7 +186,7 @@ public class Shop : MonoBehaviour {
 			break;
 		}
 		// Saved after every purchase, so the spent gold and the new level persist together.
-		ES2.Save(prefs, "KarmateDungeon");
+		ES2.Save(prefs, "ZenbezoDungeon");
 		UpdateStats();
 	}
 
@@ -258,7 +258,7 @@ public class Shop : MonoBehaviour {
 			checkJewelUpgrade(15);
 			break;
 		}
-		ES2.Save(prefs, "KarmateDungeon");
+		ES2.Save(prefs, "ZenbezoDungeon");
 	}
 
 	void checkPrice(){
