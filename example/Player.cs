@@ -172,7 +172,8 @@ public static class Player
 		game.bools = new bool[4];
 		game.tweensPos = Array<TweenPosition>("tweensPos", 4);
 		game.buttons = new[] { "Attack", "Three", "Stun", "Steal", "Five" }.Select(n => Button(n, () => game.damage(n)))
-			.Concat(new[] { Button("Next", game.nextLevel) }).ToArray();
+			.Append(null).ToArray();
+		game.buttons[5] = Button("Next", game.nextLevel);
 		game.cooldowns = Array<UISprite>("cooldowns", 6);
 		game.cooldowns[5].gameObject.SetActive(false);
 		game.damageObjects = Array<UILabel>("damageObjects", 5, false).Select(l => l.gameObject).ToList();
