@@ -260,14 +260,13 @@ public class Game : MonoBehaviour {
 				cooldowns[3].fillAmount = 1;
 				integers[1] = (int) (integers[1] * 1.5f);
 				StartCoroutine(sendDamage(1, integers[1], 0));
-				// Heals before the cap is applied, so the slider and label can briefly show health
-				// above the maximum.
+				// Heals up to the maximum before the slider and label show it.
 				integers[2] += integers[1];
-				sliders[0].value = (float) (integers[2]) / prefs[5];
-				labels[1].text = integers[2].ToString();
 				if(integers[2] > prefs[5]){
 					integers[2] = prefs[5];
 				}
+				sliders[0].value = (float) (integers[2]) / prefs[5];
+				labels[1].text = integers[2].ToString();
 				sendDamageEffect(new Vector3(UnityEngine.Random.Range(-200f, -80f),UnityEngine.Random.Range(-70f, 40f)), integers[1], 4, true); 
 				break;
 			case "Five":
