@@ -43,8 +43,8 @@ namespace UnityEngine
 		public GameObject(string name)
 		{
 			this.name = name;
-			Engine.objects.Add(this);
 			transform = AddComponent<Transform>();
+			Engine.objects.Add(this);
 		}
 
 		public bool activeSelf { get { return mActive; } }
