@@ -24,6 +24,14 @@ public class GameTests
 
 	static string Shown() { return Player.Listing(); }
 
+	/// <summary>Loads level 1's fight with that save and waits out the second before the fight starts.</summary>
+	static void StartFight(int[] prefs)
+	{
+		ES2.Save(prefs, key);
+		Player.Load("5area0");
+		Player.Wait(1.1f);
+	}
+
 	// The jobs
 
 	[Fact]
@@ -118,9 +126,7 @@ public class GameTests
 	[Fact]
 	public void WinningLevel1GivesGoldProgressAndTheThreeSkill()
 	{
-		ES2.Save(Knight(), key);
-		Player.Load("5area0");
-		Player.Wait(1.1f);
+		StartFight(Knight());
 		for (int i = 0; i < 10 && Saved()[1] == 1; i++)
 		{
 			Player.Click("Attack");
@@ -193,9 +199,7 @@ public class GameTests
 	[Fact]
 	public void EscapePausesTheFightAndResumesIt()
 	{
-		ES2.Save(Knight(), key);
-		Player.Load("5area0");
-		Player.Wait(1.1f);
+		StartFight(Knight());
 		Player.Key(KeyCode.Escape);
 		Player.Wait(14);
 		Assert.Contains("labels[1]: 1500\n", Shown());
@@ -220,9 +224,7 @@ public class GameTests
 	[Fact]
 	public void DamagePopupHidesAfterItsTime()
 	{
-		ES2.Save(Knight(), key);
-		Player.Load("5area0");
-		Player.Wait(1.1f);
+		StartFight(Knight());
 		Player.Click("Attack");
 		Assert.Matches(@"damageObjects\[0\]: (CRITICAL )?\d+\n", Shown());
 		Player.Wait(1.1f);
@@ -247,9 +249,7 @@ public class GameTests
 	[Fact]
 	public void StealAtFullHealthKeepsTheMaximum()
 	{
-		ES2.Save(Knight(skills: 4), key);
-		Player.Load("5area0");
-		Player.Wait(1.1f);
+		StartFight(Knight(skills: 4));
 		Player.Click("Steal");
 		Assert.Contains(" HP\n", Shown());
 		Assert.Contains("labels[1]: 1500\n", Shown());
