@@ -33,8 +33,9 @@ public class Levels : MonoBehaviour {
 			}
 		}
 		// Hides the marker of the current unlocked level, which is not yet passed; it needs
-		// prefs[1] to be at least 1.
-		NGUITools.SetActive(passed[prefs[1]-1].gameObject, false);
+		// prefs[1] to be at least 1. Past level 36 every level is passed, and passed[36] is an area marker.
+		if(prefs[1] < 37)
+			NGUITools.SetActive(passed[prefs[1]-1].gameObject, false);
 	}
 
 	void Update () {
