@@ -72,6 +72,10 @@ public class MenuAudio : MonoBehaviour {
 	}
 
 	public void show(){
+		// The previous ad and its poll give way to the new one.
+		StopCoroutine("ReklamiGoster");
+		if(reklamObjesi!=null)
+			reklamObjesi.Destroy();
 		reklamObjesi = new GoogleMobileAds.Api.InterstitialAd("YOUR_AD_UNIT_ID");
 		GoogleMobileAds.Api.AdRequest request = new GoogleMobileAds.Api.AdRequest.Builder().Build();
 		reklamObjesi.LoadAd(request);

@@ -84,7 +84,9 @@ namespace UnityEngine
 	{
 		internal int epoch;
 		public void StartCoroutine(IEnumerator routine) { Engine.Step(new Engine.Timer { owner = this, routine = routine, epoch = epoch }); }
-		public void StartCoroutine(string methodName) { StartCoroutine((IEnumerator)Engine.Call(this, methodName)); }
+		public void StartCoroutine(string methodName) { Engine.Step(new Engine.Timer { owner = this, routine = (IEnumerator)Engine.Call(this, methodName), method = methodName, epoch = epoch }); }
+		/// <summary>Stops this behaviour's coroutines started by that name.</summary>
+		public void StopCoroutine(string methodName) { Engine.Stop(this, methodName); }
 		public void StopAllCoroutines() { epoch++; }
 		public void Invoke(string methodName, float time) { Engine.Later(new Engine.Timer { owner = this, method = methodName }, time); }
 	}
@@ -237,7 +239,7 @@ namespace UnityEngine
 		static int frame;
 		static bool building;
 
-		/// <summary>A coroutine (routine) or an Invoke (method), due at a time and after a frame.</summary>
+		/// <summary>A coroutine (routine, and method when started by name) or an Invoke (method), due at a time and after a frame.</summary>
 		internal class Timer
 		{
 			public MonoBehaviour owner;
@@ -272,8 +274,7 @@ namespace UnityEngine
 			foreach (Timer t in timers.ToArray())
 			{
 				if (time < t.due || frame <= t.frame) continue;
-				timers.Remove(t);
-				if (t.owner.destroyed) continue;
+				if (!timers.Remove(t) || t.owner.destroyed) continue;
 				if (t.routine == null) Call(t.owner, t.method);
 				else if (t.epoch == t.owner.epoch) Step(t);
 			}
@@ -321,6 +322,11 @@ namespace UnityEngine
 		{
 			if (t.routine.MoveNext() && t.epoch == t.owner.epoch)
 				Later(t, t.routine.Current is WaitForSeconds w ? w.seconds : 0);
+		}
+
+		internal static void Stop(MonoBehaviour owner, string method)
+		{
+			timers.RemoveAll(t => t.owner == owner && t.routine != null && t.method == method);
 		}
 
 		internal static void Later(Timer t, float seconds)
