@@ -1,7 +1,6 @@
 using UnityEngine;
 
 public class StoryEnd : MonoBehaviour {
-    public StoryEnd() { }
 
 	/// <summary>
 	/// Plays the click sound, then loads the scene named by s.
