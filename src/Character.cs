@@ -59,7 +59,6 @@ public class Character : MonoBehaviour {
 			// Reset to 0 so the increment below wraps back to 1.
 			middle=0;
 			hero.sprite2D=heroSprites[0];
-			middle=0;
 			break;
 		}			
 		middle++;
@@ -73,8 +72,7 @@ public class Character : MonoBehaviour {
 		// Every pick starts a fresh save from defaults. Slots 4–8 then hold hero number, health,
 		// attack, defense and speed.
 		ES2.Delete("ZenbezoDungeon");
-		int[] pref0={0,1,0,1,0,0,0,0,0,1,1,1,1,1,1,1};
-		ES2.Save<int>(pref0, "ZenbezoDungeon");
+		ES2.Save<int>(new int[] {0,1,0,1,0,0,0,0,0,1,1,1,1,1,1,1}, "ZenbezoDungeon");
 		prefs=ES2.LoadArray<int>("ZenbezoDungeon");			
 		prefs[4]=middle;
 		
