@@ -299,7 +299,7 @@ public class Game : MonoBehaviour {
 		if(randomVal > 105 - (prefs[2] / 2)){	//stuned
 			sendDamageEffect(new Vector3(UnityEngine.Random.Range(-200f, -80f),UnityEngine.Random.Range(-70f, 40f)), 0, 3, false); 
 			StartCoroutine(stunned(0));
-		} else if(randomVal < ((prefs[14] * 2) + 3)){ //defenceLevel
+		} else if(randomVal < ((prefs[14] * 2) + 3)){ //dodgeLevel
 			sendDamageEffect(new Vector3(UnityEngine.Random.Range(-200f, -80f),UnityEngine.Random.Range(-70f, 40f)), 0, 2, false); 			
 		} else {
 			// Rolls below 10 that pass the miss check are critical, so a miss level high enough to
